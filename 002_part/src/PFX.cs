@@ -1,0 +1,16 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PFX : MonoBehaviour
+{
+	void Start (){}
+	void Update (){}
+
+	public static void InstantiatePFXArrayAtTransform(GameObject[] givenPFXPrefabs, Transform givenTransform)
+	{
+		for(int i = 0; i < givenPFXPrefabs.Length; i++)
+		{
+			GameObject go = Instantiate(givenPFXPrefabs[i], givenTransform.position, givenTransform.rotation) as GameObject;
+		}
+	}
+}
