@@ -4,6 +4,8 @@ using UnityEngine;
 [Serializable]
 public partial class FireParticles4 : MonoBehaviour
 {
+	public GameObject ParticleA;
+
 	public virtual void Update()
     {
 		// When the player clicks something, it will -*poof*- spawn particles at the target location.

@@ -157,11 +157,11 @@ public class Player : MonoBehaviour
                 PFX.InstantiatePFXArrayAtTransform(deathPFX, transform);
 
                 state = "dying";
-                TimeSpan ts = TimeSpan.FromMilliseconds(sc.stepTS.Milliseconds*respawnBeats);
+                TimeSpan ts = TimeSpan.FromMilliseconds(sc.stepTS.TotalMilliseconds*respawnBeats);
                 respawnTime = DateTime.Now + ts;
 
                 TimeSpan lifeTime = DateTime.Now - spawnTime;
-                sh.SubmitEndLifeStats(lifeTime.Seconds);
+                sh.SubmitEndLifeStats((float)lifeTime.TotalSeconds);
 
                 rm.SavePlayerActions(actions, relativeMovements);
 

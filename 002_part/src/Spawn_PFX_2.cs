@@ -62,6 +62,10 @@ public class Spawn_PFX_2 : MonoBehaviour {
 
 	void EmitPermenantParticles (float givenSphereRadius) {
 		// This is just going to be an emit almost forever particle system
+		for (int i = 0; i < spherePoints.Count; i++) {
+			ParticleSystem ps = pss [pointToPSIndexList [i] [1]];
+			ps.Emit (spherePoints [i] * givenSphereRadius + this.transform.position, Vector3.zero, ps.startSize, float.MaxValue, ps.startColor);
+		}
 	}
 
 	void EmitParticles (float givenSphereRadius) {
