@@ -4,6 +4,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
@@ -34,7 +35,7 @@ public static class Program
 		string[] parts = assignment.Split('=', 2), names = parts[0].Split('.');
 		Type type = typeof(Player).Assembly.GetType(names[0]) ?? throw new ArgumentException("no class " + names[0]);
 		Component c = Host.Scene().Select(g => g.GetComponent(type)).First(x => x != null);
-		var field = type.GetField(names[1]) ?? throw new ArgumentException("no field " + parts[0]);
+		var field = type.GetField(names[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new ArgumentException("no field " + parts[0]);
 		field.SetValue(c, Convert.ChangeType(parts[1], field.FieldType, CultureInfo.InvariantCulture));
 	}
 

@@ -81,8 +81,8 @@ public static class Scenes
 		bcd.lc = lc;
 		bcd.boundryLineMaterial = new Material("Boundary Line");
 		bcd.interiorLineMaterial = new Material("Interior Line");
-		bcd.boundryLineSize = 0.1f;
-		bcd.interiorLineSize = 0.05f;
+		bcd.boundryLineSize = 0.5f;
+		bcd.interiorLineSize = 0.25f;
 		RateBuilderCubeDisplay builder = display.AddComponent<RateBuilderCubeDisplay>();
 		builder.secondsToBuild = 2;
 		builder.buildTrailPFXGO = Make("Build Trail");

@@ -117,7 +117,7 @@ public class BasicCubeDisplay : MonoBehaviour {
 						// Works the same way along Z: with zLimits {0, 8}, vertex (3, 2, 0) spans
 						// to (3, 2, 8).
 						GameObject line = MakeInteriorLineGO(givenParent, "zLine " + zIndex, v, 
-										new Vector3(v.x, v.y, lc.zLimits[1]), "YAxisLine");
+										new Vector3(v.x, v.y, lc.zLimits[1]), "ZAxisLine");
 						zIndex++;
 					}
 			}
@@ -131,7 +131,7 @@ public class BasicCubeDisplay : MonoBehaviour {
 						// Along Y, the line runs from the vertex to yLimits[1] at the same x and
 						// z.
 						GameObject line = MakeInteriorLineGO(givenParent, "yLine " + yIndex, v, 
-										new Vector3(v.x, lc.yLimits[1], v.z), "ZAxisLine");
+										new Vector3(v.x, lc.yLimits[1], v.z), "YAxisLine");
 						yIndex++;
 					}
 			}
