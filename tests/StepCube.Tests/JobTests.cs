@@ -354,7 +354,7 @@ public class JobTests
 		Assert.All(special.SelectMany(p => p.particles), p => Assert.Equal(float.MaxValue, p.lifetime));
 
 		bool blinked = false;
-		for (int i = 0; i < 200 && !(blinked |= GameObject.Find("Blinking Light") == null); i++) Play.Frame();
+		for (DateTime until = DateTime.Now.AddSeconds(1.2); !blinked && DateTime.Now < until; blinked = GameObject.Find("Blinking Light") == null) Play.Frame();
 		Assert.True(blinked);
 		Assert.Equal(0.2f, offCube.GetComponent<ParticleSystem>().startLifetime, 3);
 		Play.ToStep(18);
