@@ -150,7 +150,8 @@ public class JobTests
 		GameObject first = Play.Tagged("Player");
 		Assert.Equal("dying", first.GetComponent<Player>().State);
 		Assert.Contains("Death PFX(Clone)", spawned);
-		Assert.NotNull(Stats.Request("/lifestats.php?", "level_id=level&lives=0&moves=4&"));
+		string life = Stats.Request("/lifestats.php?", "level_id=level&lives=0&moves=4&");
+		Assert.InRange(float.Parse(life.Split("lifeSeconds=")[1].Split('&')[0], System.Globalization.CultureInfo.InvariantCulture), 0.3f, 0.7f);
 		Assert.Equal(1, PlayerPrefs.GetInt("lifeIterator"));
 		Assert.Equal("move&stay&stay&stay", PlayerPrefs.GetString("Replay|level|0|actions"));
 
@@ -374,19 +375,20 @@ public class JobTests
 		Assert.Contains("kick", sounds);
 		Assert.Contains("snare", sounds);
 		Input.Press(KeyCode.Alpha1);
+		Play.Frame();
+		Input.Release(KeyCode.Alpha1);
+		sounds.Clear();
+		Play.For(0.5);
+		Assert.DoesNotContain("kick", sounds);
+		Assert.Contains("hat", sounds);
 		Input.Press(KeyCode.UpArrow);
 		Input.Press(KeyCode.LeftArrow);
 		Play.Frame();
-		Input.Release(KeyCode.Alpha1);
 		Input.Release(KeyCode.UpArrow);
-		float y = Play.Find<MusicInteraction>().theFloor.transform.eulerAngles.y;
-		sounds.Clear();
-		float start = Time.time;
-		Play.For(0.5);
+		float y = Play.Find<MusicInteraction>().theFloor.transform.eulerAngles.y, start = Time.time;
+		Play.For(0.3);
 		Input.Release(KeyCode.LeftArrow);
 		Play.Frame();
-		Assert.DoesNotContain("kick", sounds);
-		Assert.Contains("hat", sounds);
 		Assert.Contains("Press Up/Down keys to change Tempo: 121", GUI.drawn);
 		Assert.InRange(Play.Find<MusicInteraction>().theFloor.transform.eulerAngles.y - y, 14 * (Time.time - start) - 0.5f, 14 * (Time.time - start) + 0.5f);
 	}

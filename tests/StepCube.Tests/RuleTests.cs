@@ -56,6 +56,21 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void Player_WaitsItsRespawnBeatsWhenAStepIsOverASecond()
+	{
+		Play.Level();
+		Play.clock.bpm = 50;
+		Play.Find<StepTurret>().relativeGridPosition = new Vector3(1, 0, 1);
+		Play.ToStep(2);
+		Play.Beat("w");
+		Player player = Play.Find<Player>();
+		Assert.Equal("dying", player.State);
+		DateTime death = DateTime.Now;
+		while (player != null) Play.Frame();
+		Assert.InRange((DateTime.Now - death).TotalSeconds, 2.3, 2.6);
+	}
+
+	[Fact]
 	public void Player_ATurretDoesNotKill()
 	{
 		Play.Level();
