@@ -186,6 +186,11 @@ public static class Scenes
 		RepeatedEnableDisable blink = Make("Blinker").AddComponent<RepeatedEnableDisable>();
 		blink.targetGO = Make("Blinking Light");
 		blink.resetEveryRealtimeSeconds = 0.5f;
+
+		// The helper scripts hold static calls; their messages are empty.
+		GameObject helpers = Make("Helpers");
+		foreach (Type helper in new[] { typeof(PFX), typeof(V3Plus), typeof(V3ArrayMath), typeof(V3CubeFunctions), typeof(ColorPlus) })
+			helpers.AddComponent(helper);
 	}
 
 	static Spawn_PFX_2 SpawnSphere(GameObject go)

@@ -211,7 +211,7 @@ namespace UnityEngine
 	public struct PlayedSound
 	{
 		public AudioClip clip;
-		public float volume, pitch, time;
+		public float volume, pitch;
 		public Vector3 position;
 	}
 
@@ -226,7 +226,7 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip oneShot, float volumeScale) { Record(oneShot, volume * volumeScale); }
 		void Record(AudioClip c, float v)
 		{
-			played.Add(new PlayedSound { clip = c, volume = v, pitch = pitch, time = Time.time, position = transform.position });
+			played.Add(new PlayedSound { clip = c, volume = v, pitch = pitch, position = transform.position });
 			Host.played?.Invoke(this, c);
 		}
 	}
@@ -241,10 +241,8 @@ namespace UnityEngine
 	public class GUIContent
 	{
 		public Texture image;
-		public string text = "";
 
 		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(string text) { this.text = text; }
 	}
 
 	// Keeps the text that the last frame's OnGUI drew.
@@ -297,24 +295,16 @@ namespace UnityEngine
 	public class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-		readonly Task<string> request;
-		public string url;
+		readonly Task request;
 
-		public WWW(string url)
-		{
-			this.url = url;
-			request = Get(url);
-		}
-		static async Task<string> Get(string url)
+		public WWW(string url) { request = Get(url); }
+		static async Task Get(string url)
 		{
 			using HttpResponseMessage response = await client.GetAsync(url);
-			string body = await response.Content.ReadAsStringAsync();
 			if (!response.IsSuccessStatusCode) throw new HttpRequestException((int)response.StatusCode + " " + response.ReasonPhrase);
-			return body;
 		}
 
 		public bool isDone { get { return request.IsCompleted; } }
 		public string error { get { return !isDone ? null : request.IsCompletedSuccessfully ? null : request.Exception.GetBaseException().Message; } }
-		public string text { get { return request.IsCompletedSuccessfully ? request.Result : ""; } }
 	}
 }

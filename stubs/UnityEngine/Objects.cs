@@ -55,7 +55,6 @@ namespace UnityEngine
 			components.Add(transform);
 			if (!isPrefab) Host.objects.Add(this);
 		}
-		public GameObject() : this("New Game Object") { }
 
 		public bool activeInHierarchy { get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		internal bool InScene { get { return !isPrefab && !destroyed && activeInHierarchy; } }
@@ -102,7 +101,6 @@ namespace UnityEngine
 
 		internal override bool Alive { get { return !destroyed && gameObject != null && !gameObject.destroyed; } }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : class { return gameObject.GetComponentsInChildren<T>(); }
@@ -164,7 +162,6 @@ namespace UnityEngine
 			}
 		}
 		public Vector3 eulerAngles { get { return _rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 forward { get { return _rotation * Vector3.forward; } }
 
 		// Setting the parent keeps the world position, as Unity's does.
 		public Transform parent
