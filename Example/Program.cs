@@ -42,7 +42,6 @@ public static class Program
 	static BlockingCollection<string> ReadInput()
 	{
 		var lines = new BlockingCollection<string>();
-		if (Console.IsInputRedirected && Console.In.Peek() < 0) { lines.CompleteAdding(); return lines; }
 		new Thread(() => { string l; while ((l = Console.In.ReadLine()) != null) lines.Add(l); lines.CompleteAdding(); }) { IsBackground = true }.Start();
 		return lines;
 	}
@@ -80,7 +79,7 @@ public class Runner
 				Console.WriteLine(Status.Line(beat));
 				if (inputEnded == null)
 				{
-					if (input.TryTake(out string line, Console.IsInputRedirected ? 1000 : 0)) Type(line, length);
+					if (input.TryTake(out string line, Console.IsInputRedirected ? 50 : 0)) Type(line, length);
 					else if (input.IsCompleted) inputEnded = DateTime.Now;
 				}
 			}
