@@ -333,7 +333,7 @@ namespace UnityEngine
 					if (f.IsNotSerialized || f.IsInitOnly) continue;
 					// The engine's own components keep their whole state; scripts keep public and [SerializeField] fields.
 					bool engine = t.Assembly == typeof(Object).Assembly;
-					if ((engine && !f.Name.Contains("k__") && t != typeof(Object) && t != typeof(Transform)) || f.IsPublic || f.IsDefined(typeof(SerializeField)))
+					if ((engine && t != typeof(Object)) || f.IsPublic || f.IsDefined(typeof(SerializeField)))
 						yield return f;
 				}
 		}
