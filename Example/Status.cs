@@ -5,9 +5,10 @@ using UnityEngine;
 
 public static class Status
 {
-	static IEnumerable<T> All<T>() where T : Component
+	/// <summary>The components of that type on the scene's active objects.</summary>
+	public static IEnumerable<T> All<T>() where T : Component
 	{
-		return Host.Scene().SelectMany(g => g.GetComponentsInChildren<T>()).Where(c => c.gameObject.activeInHierarchy).Distinct();
+		return Host.Scene().SelectMany(g => g.GetComponentsInChildren<T>()).Distinct();
 	}
 
 	public static string Line(int beat)

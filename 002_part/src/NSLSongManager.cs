@@ -46,9 +46,8 @@ public class NSLSongManager : MonoBehaviour
 			StepInfo step = track.steps[stepIndex % track.steps.Length];
 			if (step.fireBeat)
 			{
-				float trackVolume = i < song.trackVolumes.Length ? song.trackVolumes[i] : 1f;
 				trackSources[i].pitch = step.pitch;
-				trackSources[i].volume = step.volume * trackVolume;
+				trackSources[i].volume = step.volume * song.trackVolumes[i];
 				trackSources[i].Play();
 			}
 		}

@@ -32,10 +32,7 @@ public static class Play
 	public static string Level(string stats = NoServer, string prefs = null) { return Load(() => Scenes.Level(stats), prefs); }
 
 	public static T Find<T>() where T : Component { return All<T>().FirstOrDefault(); }
-	public static IEnumerable<T> All<T>() where T : Component
-	{
-		return Host.Scene().SelectMany(g => g.GetComponentsInChildren<T>()).Distinct();
-	}
+	public static IEnumerable<T> All<T>() where T : Component { return Status.All<T>(); }
 	public static GameObject Tagged(string tag) { return GameObject.FindGameObjectWithTag(tag); }
 
 	public static void Frame() { Host.RunFrame(); Thread.Sleep(2); }
