@@ -16,6 +16,9 @@ public class ColorElementManager : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		paletteSerializer = GameObject.FindGameObjectWithTag ("PaletteSerializer").GetComponent<PaletteSerializer> ();
+	}
+	void Start () {
+		paletteArray = paletteSerializer.ColorPaletteFromPaletteIterator (paletteIndex) ?? paletteArray;
 		if (elementClasses != null) {
 			if (randomPaletteAssociation){
 				elementClassAssignments = SetElementClassAssignmentsRandomly(paletteArray, elementClasses);
@@ -26,9 +29,6 @@ public class ColorElementManager : MonoBehaviour {
 		}else {
 			print ("Element Classes need to be defined in ColorElementManager");
 		}
-	}
-	void Start () {
-		paletteArray = paletteSerializer.ColorPaletteFromPaletteIterator (paletteIndex);
 		if (clearSerialziedElementClassAssignments) {
 			ClearSerializedElementClassAssignments ();
 		}

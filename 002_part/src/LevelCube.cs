@@ -216,7 +216,7 @@ public class LevelCube : MonoBehaviour
                     float y = s*ySegmentLength;
                     float z = t*zSegmentLength;
 
-                    Vector3 toAdd = new Vector3(x, y, z);
+                    Vector3 toAdd = transform.position + new Vector3(x, y, z);
 
                     results[resultsIterator] = toAdd;
                     resultsIterator++;

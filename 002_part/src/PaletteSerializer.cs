@@ -93,7 +93,7 @@ public class PaletteSerializer : MonoBehaviour
 		string key = "Palettes|" + givenPaletteIterator.ToString();
 		string returnedString = PlayerPrefs.GetString(key);
 
-		if(returnedString != null)
+		if(!returnedString.Equals(string.Empty))
 		{
 			string[] c32Strings = returnedString.Split('&');
 			Color32[] returnedC32s = new Color32[c32Strings.Length];

@@ -95,9 +95,9 @@ public class V3ArrayMath : MonoBehaviour
 		{
 			Vector3 currentV3 = givenV3s[i];
 			
-			if(	currentV3.x < minV3.x &&
-				currentV3.y < minV3.y &&
-				currentV3.z < minV3.z)
+			if(	currentV3.x <= minV3.x &&
+				currentV3.y <= minV3.y &&
+				currentV3.z <= minV3.z)
 			{
 				minV3 = currentV3;
 			}
@@ -113,9 +113,9 @@ public class V3ArrayMath : MonoBehaviour
 		{
 			Vector3 currentV3 = givenV3s[i];
 
-			if(	currentV3.x > maxV3.x &&
-				currentV3.y > maxV3.y &&
-				currentV3.z > maxV3.z)
+			if(	currentV3.x >= maxV3.x &&
+				currentV3.y >= maxV3.y &&
+				currentV3.z >= maxV3.z)
 			{
 				maxV3 = currentV3;
 			}

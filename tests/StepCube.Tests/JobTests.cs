@@ -290,6 +290,19 @@ public class JobTests
 		Play.ToStep(2);
 		Play.Frame();
 		Assert.Equal(first, ColoursByClass());
+
+		// The random association draws from the saved palette, whatever the inspector holds; a palette
+		// never saved is null, and the inspector's palette stays.
+		Play.Level();
+		Play.Find<ColorElementManager>().paletteArray = new Color32[100];
+		Play.ToStep(2);
+		Assert.All(Play.Find<ColorElementManager>().elementClassAssignments, a => Assert.InRange(int.Parse(a.Split(',')[1]), 0, 4));
+		Assert.Null(Play.Find<PaletteSerializer>().ColorPaletteFromPaletteIterator(7));
+		Play.Level();
+		Program.Set("PaletteSerializer.serializePalette=false");
+		Play.ToStep(2);
+		Assert.Equal(5, Play.Find<ColorElementManager>().paletteArray.Length);
+		Assert.DoesNotContain(Play.log, l => l.Contains("Exception"));
 	}
 
 	[Fact]
@@ -417,6 +430,9 @@ public class JobTests
 		Vector3[] box = { new Vector3(1, 1, 1), new Vector3(0, 5, 0), new Vector3(3, 2, 4), new Vector3(0, 0, 0), new Vector3(-1, 1, 2) };
 		Assert.Equal(new Vector3(0, 0, 0), V3ArrayMath.MinimumPointFromV3Array(box));
 		Assert.Equal(new Vector3(3, 2, 4), V3ArrayMath.MaximumPointFromV3Array(box));
+		Vector3[] cube = { new Vector3(1, 0, 1), new Vector3(0, 0, 0), new Vector3(1, 1, 1), new Vector3(0, 1, 0) };
+		Assert.Equal(new Vector3(0, 0, 0), V3ArrayMath.MinimumPointFromV3Array(cube));
+		Assert.Equal(new Vector3(1, 1, 1), V3ArrayMath.MaximumPointFromV3Array(cube));
 		Assert.Equal(-1, V3ArrayMath.MinimumXPointFromV3Array(box));
 		Assert.Equal(5, V3ArrayMath.MaximumYPointFromV3Array(box));
 		Assert.Equal(0, V3ArrayMath.MinimumZPointFromV3Array(box));

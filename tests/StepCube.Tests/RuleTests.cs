@@ -21,6 +21,14 @@ public class RuleTests
 		Assert.Equal(new[] { new Vector3(1, 1, 1), new Vector3(2, 1, 1), new Vector3(3, 1, 1) }, lc.interiorVertices);
 		Assert.Equal(42, lc.boundryVertices.Count);
 		Play.Near(new Vector3(3, 2, 1), lc.WorldPositionFromRelativeGridPosition(new Vector3(3, 2, 1)));
+
+		// A cube away from the origin splits its vertices against its own limits.
+		Play.Level();
+		lc = Play.Find<LevelCube>();
+		lc.transform.position = new Vector3(10, 5, -3);
+		Play.Frame();
+		Assert.Equal(new[] { new Vector3(11, 6, -2), new Vector3(12, 6, -2), new Vector3(13, 6, -2) }, lc.interiorVertices);
+		Assert.Equal(42, lc.boundryVertices.Count);
 	}
 
 	[Fact]
@@ -209,6 +217,7 @@ public class RuleTests
 	{
 		Play.Level();
 		Play.Find<RateBuilderCubeDisplay>().mode = "ZYX Ascending";
+		Play.Find<LevelCube>().transform.position = new Vector3(10, 5, -3);
 		Play.ToStep(2);
 		List<Vector3> starts = Play.Find<RateBuilderCubeDisplay>().lineGOs.Select(l => l.GetComponent<BuildingLine>().pointV3s[0]).ToList();
 		Assert.Equal(51, starts.Count);
