@@ -79,10 +79,10 @@ public class BasicCubeDisplay : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// For each vertex in lc.boundryVertices that lies on a start-side face, it draws a line
-	/// straight across the box to the opposite limit, keeping the other two coordinates. One vertex
-	/// can match several faces and seed several lines. The comparisons are exact float equality, so
-	/// a vertex must hold the limit value exactly.
+	/// For each vertex in lc.boundryVertices that lies inside a start-side face, off its edges, it
+	/// draws a line straight across the box to the opposite limit, keeping the other two
+	/// coordinates. The comparisons are exact float equality, so a vertex must hold the limit value
+	/// exactly.
 	/// </summary>
 	private void SetupInteriorLines(GameObject givenParent)
 	{
@@ -97,8 +97,8 @@ public class BasicCubeDisplay : MonoBehaviour {
 			// Think about the X axis:
 			if (v.x == lc.xLimits[0])
 			{
-				if (v.y != lc.yLimits[0] || v.y != lc.yLimits[1])
-					if (v.z != lc.zLimits[0] || v.z != lc.zLimits[1])
+				if (v.y != lc.yLimits[0] && v.y != lc.yLimits[1])
+					if (v.z != lc.zLimits[0] && v.z != lc.zLimits[1])
 					{
 						// Example: with xLimits {0, 6}, vertex (0, 2, 4) gives a line from (0, 2,
 						// 4) to (6, 2, 4).
@@ -111,8 +111,8 @@ public class BasicCubeDisplay : MonoBehaviour {
 			// Then the Z Axis:
 			if (v.z == lc.zLimits[0])
 			{
-				if (v.x != lc.xLimits[0] || v.x != lc.xLimits[1])
-					if (v.y != lc.yLimits[0] || v.y != lc.yLimits[1])
+				if (v.x != lc.xLimits[0] && v.x != lc.xLimits[1])
+					if (v.y != lc.yLimits[0] && v.y != lc.yLimits[1])
 					{
 						// Works the same way along Z: with zLimits {0, 8}, vertex (3, 2, 0) spans
 						// to (3, 2, 8).
@@ -125,8 +125,8 @@ public class BasicCubeDisplay : MonoBehaviour {
 			// and finally the Y Axis:
 			if (v.y == lc.yLimits[0])
 			{
-				if (v.x != lc.xLimits[0] || v.x != lc.xLimits[1])
-					if (v.z != lc.zLimits[0] || v.z != lc.zLimits[1])
+				if (v.x != lc.xLimits[0] && v.x != lc.xLimits[1])
+					if (v.z != lc.zLimits[0] && v.z != lc.zLimits[1])
 					{
 						// Along Y, the line runs from the vertex to yLimits[1] at the same x and
 						// z.

@@ -99,7 +99,7 @@ public class BasicEndCamera : MonoBehaviour
 		for (int i=0; i<endParticlesToEmit; i++)
 		{
 			ps.Emit(endGO.transform.position, velocity, 
-				ps.startSize, ps.startLifetime, ps.startColor);	
+				endParticleSize, ps.startLifetime, ps.startColor);	
 		}
 	}
 }

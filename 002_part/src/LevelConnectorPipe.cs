@@ -21,13 +21,13 @@ public class LevelConnectorPipe : MonoBehaviour {
 	/// </summary>
 	void MoveLCP () {
 		float stepTSInSeconds = (float)sc.stepTS.TotalMilliseconds / 1000f;
-		float distanceToTravel = stepTSInSeconds * distancePerStep;
+		float distanceToTravel = distancePerStep / stepTSInSeconds;
 		this.transform.position = new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z + (Time.deltaTime * distanceToTravel));
 	}
 
 	void RotateLCP () {
 		float stepTSInSeconds = (float)sc.stepTS.TotalMilliseconds / 1000f;
-		float rotations = stepTSInSeconds * rotationsPerStep;
+		float rotations = rotationsPerStep / stepTSInSeconds;
 		float degrees = 360f * rotations;
 		Vector3 rotAmount = new Vector3(0,0,degrees*Time.deltaTime);
 		this.transform.Rotate (rotAmount);

@@ -35,7 +35,7 @@ public class PFX_SpawnEveryXBeats : MonoBehaviour {
 			spawnOnFirstBeat = false;
 		}
 
-		if (beatCounter == spawnEveryXBeats) {
+		if (!delayedStart && beatCounter == spawnEveryXBeats) {
 			SpawnPFX();
 			beatCounter = 0;
 		}

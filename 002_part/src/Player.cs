@@ -152,7 +152,8 @@ public class Player : MonoBehaviour
             }
 
             bool fatalShotCollisionBool = CheckForShotObjectCollisions();
-            if(fatalShotCollisionBool)
+            bool fatalOtherCollisionBool = CheckForTaggedStaticObjectCollisions("Turret");
+            if(fatalShotCollisionBool || fatalOtherCollisionBool)
             {
                 PFX.InstantiatePFXArrayAtTransform(deathPFX, transform);
 
@@ -170,8 +171,6 @@ public class Player : MonoBehaviour
 
                 return;
             }
-
-            bool fatalOtherCollisionBool = CheckForTaggedStaticObjectCollisions("Turret");
 
             bool winBool = CheckForTaggedStaticObjectCollisions("End");
             if(winBool)
@@ -272,6 +271,7 @@ public class Player : MonoBehaviour
 
             actionsIterator++;
 
+            relativeDirection = Vector3.zero;
             if(result.Equals("move"))
             {
                 relativeDirection = relativeMovements[relativeMovementsIterator];

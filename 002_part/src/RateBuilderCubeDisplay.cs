@@ -56,7 +56,7 @@ public class RateBuilderCubeDisplay : MonoBehaviour {
 			return ZYXAscendingLines(allLineGOs);
 		}
 		print ("WARNING: RateBuilderCubeDisplay mode string set to a mode that does not exist");
-		return null;
+		return allLineGOs;
 	}
 
 	List <GameObject> ZYXAscendingLines (List<GameObject> givenLineGOs) {

@@ -110,7 +110,7 @@ public class StatisticsHandler : MonoBehaviour
 			print("End Life Statistics Error: " + endLifeStatsPost.error);
 		}
 		
-		if(submitTestEndLevelStats)
+		if(submitTestEndLifeStats)
 		{
 			print("postURL is " + postURL);
 		}

@@ -107,7 +107,7 @@ public class StepLineTrail : MonoBehaviour
 
         lr.material = lrMaterial;
 
-        lr.SetWidth(trailSize, trailSize/stepsToTrail);
+        lr.SetWidth(trailSize, (float)trailSize/stepsToTrail);
 
         lr.castShadows = false;
         lr.receiveShadows = false;

@@ -23,7 +23,7 @@ public class JobTests
 		ColorElementManager cem = Play.Find<ColorElementManager>();
 		GameObject[] edges = GameObject.FindGameObjectsWithTag("CubeBoundryLine"), interior = GameObject.FindGameObjectsWithTag("CubeInteriorLine");
 		Assert.Equal(12, edges.Length);
-		Assert.Equal(39, interior.Length);
+		Assert.Equal(7, interior.Length);
 		var limits = new Vector3(4, 2, 2);
 		foreach (GameObject line in edges.Concat(interior))
 		{
@@ -359,7 +359,7 @@ public class JobTests
 		Transform pipe = GameObject.Find("Level Connector Pipe").transform;
 		float z = pipe.position.z;
 		Play.Frame();
-		Assert.InRange(pipe.position.z - z, 0.1f * Time.deltaTime - 1e-4f, 0.1f * Time.deltaTime + 1e-4f);
+		Assert.InRange(pipe.position.z - z, 10f * Time.deltaTime - 1e-4f, 10f * Time.deltaTime + 1e-4f);
 
 		Play.Find<StepSpawner>().SpawnSpecialPrefab();
 		Play.ToStep(Play.clock.steps + 3);

@@ -79,15 +79,14 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void Player_ATurretDoesNotKill()
+	public void Player_MovingOntoATurretKillsIt()
 	{
 		Play.Level();
 		Play.Find<StepTurret>().shotPattern = new[] { false };
 		Play.ToStep(2);
 		foreach (string key in new[] { "d", "d", "d", "d", "w" }) Play.Beat(key);
 		Play.Near(Play.Tagged("Turret").transform.position, Play.PlayerPosition);
-		Play.ToStep(Play.clock.steps + 1);
-		Assert.Equal("live", Play.Find<Player>().State);
+		Assert.Equal("dying", Play.Find<Player>().State);
 	}
 
 	[Fact]
@@ -220,7 +219,7 @@ public class RuleTests
 		Play.Find<LevelCube>().transform.position = new Vector3(10, 5, -3);
 		Play.ToStep(2);
 		List<Vector3> starts = Play.Find<RateBuilderCubeDisplay>().lineGOs.Select(l => l.GetComponent<BuildingLine>().pointV3s[0]).ToList();
-		Assert.Equal(51, starts.Count);
+		Assert.Equal(19, starts.Count);
 		Assert.Equal(starts.OrderBy(v => v.z).ThenBy(v => v.y).ThenBy(v => v.x), starts);
 	}
 }
