@@ -11,7 +11,6 @@ public class ReplayManager : MonoBehaviour {
 	public bool replay;
 	int actionsLifeIndex;
 	int movementsLifeIndex;
-	List<string> lastSavedActions;
 
 	void Awake () {
 		// A recording level starts the count afresh.
@@ -25,11 +24,9 @@ public class ReplayManager : MonoBehaviour {
 	}
 
 	public void SavePlayerActions (List<string> givenActions, List<Vector3> givenRelativeMovements) {
-		// A life is kept once, even when its player reports it again.
-		if (replay || givenActions == lastSavedActions) {
+		if (replay) {
 			return;
 		}
-		lastSavedActions = givenActions;
 		int life = PlayerPrefs.GetInt ("lifeIterator");
 		List<string> movementStrings = new List<string> ();
 		foreach (Vector3 v in givenRelativeMovements) {
