@@ -102,7 +102,7 @@ public class BasicCubeDisplay : MonoBehaviour {
 					{
 						// Example: with xLimits {0, 6}, vertex (0, 2, 4) gives a line from (0, 2,
 						// 4) to (6, 2, 4).
-						GameObject line = MakeInteriorLineGO(givenParent, "xLine " + xIndex, v, 
+						MakeInteriorLineGO(givenParent, "xLine " + xIndex, v, 
 										new Vector3(lc.xLimits[1], v.y, v.z), "XAxisLine");
 						xIndex++;
 					}
@@ -116,7 +116,7 @@ public class BasicCubeDisplay : MonoBehaviour {
 					{
 						// Works the same way along Z: with zLimits {0, 8}, vertex (3, 2, 0) spans
 						// to (3, 2, 8).
-						GameObject line = MakeInteriorLineGO(givenParent, "zLine " + zIndex, v, 
+						MakeInteriorLineGO(givenParent, "zLine " + zIndex, v, 
 										new Vector3(v.x, v.y, lc.zLimits[1]), "ZAxisLine");
 						zIndex++;
 					}
@@ -130,7 +130,7 @@ public class BasicCubeDisplay : MonoBehaviour {
 					{
 						// Along Y, the line runs from the vertex to yLimits[1] at the same x and
 						// z.
-						GameObject line = MakeInteriorLineGO(givenParent, "yLine " + yIndex, v, 
+						MakeInteriorLineGO(givenParent, "yLine " + yIndex, v, 
 										new Vector3(v.x, lc.yLimits[1], v.z), "YAxisLine");
 						yIndex++;
 					}

@@ -168,8 +168,6 @@ public class HelperText : MonoBehaviour
                     endTime += 1.0f * Time.deltaTime * Time.timeScale;
                 }
 
-                float thisFramesLifespan = endTime - Time.time;
-
                 lastFramesLifespan = lifespan;
 
                 currentText = text;

@@ -135,9 +135,6 @@ public class LevelCube : MonoBehaviour
 
     private void SetBoundryAndInteriorVertices()
     {
-        int boundryIterator = 0;
-        int interiorIterator = 0;
-
         for(int i = 0; i < vertices.Length; i++)
         {
             bool isBoundary = false;

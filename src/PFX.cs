@@ -10,7 +10,7 @@ public class PFX : MonoBehaviour
 	{
 		for(int i = 0; i < givenPFXPrefabs.Length; i++)
 		{
-			GameObject go = Instantiate(givenPFXPrefabs[i], givenTransform.position, givenTransform.rotation) as GameObject;
+			Instantiate(givenPFXPrefabs[i], givenTransform.position, givenTransform.rotation);
 		}
 	}
 }

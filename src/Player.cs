@@ -229,8 +229,6 @@ public class Player : MonoBehaviour
 
     private bool CheckForTaggedStaticObjectCollisions(string givenTag)
     {
-        DateTime nThen = DateTime.Now;
-
         GameObject[] targetObjects = GameObject.FindGameObjectsWithTag(givenTag);
         for(int i = 0; i < targetObjects.Length; i++)
         {

@@ -48,6 +48,6 @@ public class PlayerSpawner : MonoBehaviour
 
     public void SpawnPlayer()
     {
-        GameObject go = Instantiate(playerPrefab, spawnPos.position, spawnPos.rotation) as GameObject;
+        Instantiate(playerPrefab, spawnPos.position, spawnPos.rotation);
     }
 }

@@ -28,7 +28,7 @@ public class StepSpawner : MonoBehaviour
 		stepCounter ++;
 		if(stepCounter == stepsBetweenSpawns)
 		{
-			GameObject go = Instantiate(spawnedPrefab, transform.position, transform.rotation) as GameObject;
+			Instantiate(spawnedPrefab, transform.position, transform.rotation);
 			stepCounter = 0;
 		}
 	}

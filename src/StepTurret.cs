@@ -43,7 +43,7 @@ public class StepTurret : MonoBehaviour
 		bool bFire = shotPattern[shotIndex];
 		if(bFire)
 		{
-			GameObject shot = Instantiate(shotPrefab, gameObject.transform.position, gameObject.transform.rotation) as GameObject;
+			Instantiate(shotPrefab, gameObject.transform.position, gameObject.transform.rotation);
 		}
 		
 		shotIndex++;

@@ -9,8 +9,6 @@ public class V3ArrayMath : MonoBehaviour
 
 	Vector3[] SubtractDuplicateElements(Vector3[] highPriorityArray, Vector3[] lowPriorityArray)
 	{
-		System.DateTime startTime = System.DateTime.Now;
-		
 		System.Collections.ArrayList a = new System.Collections.ArrayList();
 		
 		// For Statements To Compare All Elements
@@ -38,9 +36,6 @@ public class V3ArrayMath : MonoBehaviour
 		{
 			returnV3Array[i] = (Vector3)a[i];
 		}
-		
-		System.DateTime endTime = System.DateTime.Now;
-		System.TimeSpan timeSpan = endTime - startTime;
 		
 		return returnV3Array;
 	}
