@@ -61,7 +61,7 @@ public class ColorElementManager : MonoBehaviour {
 	}
 
 	string[] SetElementClassAssignmentsFromIndex (int givenIndex) {
-		string paletteAssociationsRoot = "PaletteAssociations|" + Application.loadedLevelName.ToString () + "|" + paletteIndex.ToString () + "|";
+		string paletteAssociationsRoot = "PaletteAssociations|" + Application.loadedLevelName + "|" + paletteIndex.ToString () + "|";
 		string paletteAssociationsString = PlayerPrefs.GetString (paletteAssociationsRoot + givenIndex.ToString ());
 		print ("loaded paletteAssociationsString from: " + paletteAssociationsRoot + givenIndex.ToString());
 		print ("paletteAssociationsString is " + paletteAssociationsString);
@@ -70,7 +70,7 @@ public class ColorElementManager : MonoBehaviour {
 	}
 	
 	void ClearSerializedElementClassAssignments () {
-		string paletteAssociationsRoot =  "PaletteAssociations|" + Application.loadedLevelName.ToString () + "|" + paletteIndex.ToString () + "|";
+		string paletteAssociationsRoot =  "PaletteAssociations|" + Application.loadedLevelName + "|" + paletteIndex.ToString () + "|";
 		int checkIndex = 0;
 		bool loop = true;
 		while (loop) {
@@ -91,7 +91,7 @@ public class ColorElementManager : MonoBehaviour {
 	}
 
 	void SerializeElementClassAssignments () {
-		string paletteAssociationsRoot =  "PaletteAssociations|" + Application.loadedLevelName.ToString () + "|" + paletteIndex.ToString () + "|";
+		string paletteAssociationsRoot =  "PaletteAssociations|" + Application.loadedLevelName + "|" + paletteIndex.ToString () + "|";
 		int checkIndex = 0;
 		bool loop = true;
 		while (loop) {

@@ -27,7 +27,7 @@ public class RateBuilderCubeDisplay : MonoBehaviour {
 		for (int i = lastLerpIndex; i < currentLerpIndex; i++) {
 			GameObject lGO = lineGOs[i];
 			BuildingLine bl = lGO.GetComponent<BuildingLine>();
-			bl.BeginBuilding(TimeSpan.FromSeconds((double)secondsPerLine));
+			bl.BeginBuilding(TimeSpan.FromSeconds(secondsPerLine));
 			lastLerpIndex++;
 		}
 
@@ -71,9 +71,9 @@ public class RateBuilderCubeDisplay : MonoBehaviour {
 		for (int zInc = 0; zInc < lc.axisDivisions.z+2; zInc++) {
 			for (int yInc = 0; yInc < lc.axisDivisions.y+2; yInc++) {
 				for (int xInc = 0; xInc < lc.axisDivisions.x+2; xInc++) {
-					float xPos = lc.xLimits[0] + (float)(xInc) * lc.xSegmentLength;
-					float yPos = lc.yLimits[0] + (float)(yInc) * lc.ySegmentLength;
-					float zPos = lc.zLimits[0] + (float)(zInc) * lc.zSegmentLength;
+					float xPos = lc.xLimits[0] + xInc * lc.xSegmentLength;
+					float yPos = lc.yLimits[0] + yInc * lc.ySegmentLength;
+					float zPos = lc.zLimits[0] + zInc * lc.zSegmentLength;
 					Vector3 curPos = 
 						new Vector3(xPos, yPos, zPos)
 							;

@@ -8,14 +8,14 @@ public class RepeatedEnableDisable : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		nextResetTime = DateTime.Now.AddMilliseconds ((double)(resetEveryRealtimeSeconds * 1000));
+		nextResetTime = DateTime.Now.AddMilliseconds (resetEveryRealtimeSeconds * 1000);
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		if (DateTime.Now > nextResetTime) {
 			targetGO.SetActive(false);
-			nextResetTime = DateTime.Now.AddMilliseconds ((double)(resetEveryRealtimeSeconds * 1000));
+			nextResetTime = DateTime.Now.AddMilliseconds (resetEveryRealtimeSeconds * 1000);
 			return;
 		}
 		targetGO.SetActive(true);
