@@ -21,8 +21,8 @@ public class LevelConnectorPipe : MonoBehaviour {
 	/// </summary>
 	void MoveLCP () {
 		float stepTSInSeconds = (float)sc.stepTS.TotalMilliseconds / 1000f;
-		float distanceToTravel = distancePerStep / stepTSInSeconds;
-		this.transform.position = new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z + (Time.deltaTime * distanceToTravel));
+		float velocity = distancePerStep / stepTSInSeconds;
+		this.transform.position = new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z + (Time.deltaTime * velocity));
 	}
 
 	void RotateLCP () {

@@ -199,25 +199,25 @@ public class Player : MonoBehaviour
             return true;
         }
 
-        GameObject[] alms = GameObject.FindGameObjectsWithTag("Shot");
-        for(int i = 0; i < alms.Length; i++)
+        GameObject[] shots = GameObject.FindGameObjectsWithTag("Shot");
+        for(int i = 0; i < shots.Length; i++)
         {
-            StepShot givenTSO = alms[i].GetComponent<StepShot>();
-            Vector3 lastPosition = givenTSO.GetLastPosition();
+            StepShot shot = shots[i].GetComponent<StepShot>();
+            Vector3 lastPosition = shot.GetLastPosition();
 
             if(V3Plus.AlmostEqual(transform.position, lastPosition, 1.0f))
             {
-                int absoluteDirectionIndex = givenTSO.absoluteDirectionVectors.Count - 1;
+                int absoluteDirectionIndex = shot.absoluteDirectionVectors.Count - 1;
 
                 if(absoluteDirectionIndex > 0)
                 {
-                    Vector3 tsDirection = Vector3.Normalize(givenTSO.absoluteDirectionVectors[absoluteDirectionIndex]);
+                    Vector3 shotDirection = Vector3.Normalize(shot.absoluteDirectionVectors[absoluteDirectionIndex]);
                     Vector3 playerDirection = Vector3.Normalize(relativeDirection);
 
-                    float dDot = Vector3.Dot(tsDirection, playerDirection);
+                    float dDot = Vector3.Dot(shotDirection, playerDirection);
                     if(dDot == -1.0f)
                     {
-                        givenTSO.OnFatalCollision();
+                        shot.OnFatalCollision();
                         return true;
                     }
                 }
@@ -236,8 +236,8 @@ public class Player : MonoBehaviour
             {
                 if(givenTag.Equals("Shot"))
                 {
-                    StepShot givenTSO = targetObjects[i].GetComponent<StepShot>();
-                    givenTSO.OnFatalCollision();
+                    StepShot shot = targetObjects[i].GetComponent<StepShot>();
+                    shot.OnFatalCollision();
                 }
 
                 return true;

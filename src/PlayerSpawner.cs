@@ -36,8 +36,8 @@ public class PlayerSpawner : MonoBehaviour
     {
         state = "spawning";
 
-        TimeSpan giveTS = TimeSpan.FromTicks(stepsToSpawnPlayer * sc.stepTS.Ticks);
-        spawnTime = DateTime.Now + giveTS;
+        TimeSpan spawnDelayTS = TimeSpan.FromTicks(stepsToSpawnPlayer * sc.stepTS.Ticks);
+        spawnTime = DateTime.Now + spawnDelayTS;
 
         Spawn_PFX_2 pfx = GetComponentInChildren<Spawn_PFX_2>();
         if(pfx != null)

@@ -22,12 +22,12 @@ public class SpecialLevelConnectorPipe : MonoBehaviour
 
     void MoveLCP()
     {
-        float timeSinceStepStart = ((float)sc.stepTS.TotalMilliseconds)/1000;
-        float timeSinceStepStartSquared = timeSinceStepStart * accelerationPerStep;
+        float stepTSInSeconds = ((float)sc.stepTS.TotalMilliseconds)/1000;
+        float acceleration = stepTSInSeconds * accelerationPerStep;
 
-        distancePerStep += Time.deltaTime * timeSinceStepStartSquared;
+        distancePerStep += Time.deltaTime * acceleration;
 
-        float velocity = timeSinceStepStart * distancePerStep;
+        float velocity = stepTSInSeconds * distancePerStep;
 
         Vector3 currentPosition = this.transform.position;
         currentPosition.z += Time.deltaTime * velocity;
@@ -36,11 +36,11 @@ public class SpecialLevelConnectorPipe : MonoBehaviour
 
     void RotateLCP()
     {
-        float timeSinceStepStart = ((float)sc.stepTS.TotalMilliseconds)/1000;
-        float rotationsPerStepSquared = timeSinceStepStart * rotationsPerStep;
+        float stepTSInSeconds = ((float)sc.stepTS.TotalMilliseconds)/1000;
+        float rotations = stepTSInSeconds * rotationsPerStep;
 
-        float maxRotationVelocity = 360.0f * rotationsPerStepSquared;
-        Vector3 allVelocity = new Vector3(0.0f, 0.0f, maxRotationVelocity * Time.deltaTime);
+        float degrees = 360.0f * rotations;
+        Vector3 allVelocity = new Vector3(0.0f, 0.0f, degrees * Time.deltaTime);
         this.transform.Rotate(allVelocity);
     }
 }

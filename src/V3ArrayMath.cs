@@ -9,7 +9,7 @@ public class V3ArrayMath : MonoBehaviour
 
 	Vector3[] SubtractDuplicateElements(Vector3[] highPriorityArray, Vector3[] lowPriorityArray)
 	{
-		System.Collections.ArrayList a = new System.Collections.ArrayList();
+		System.Collections.ArrayList uniqueV3s = new System.Collections.ArrayList();
 		
 		// For Statements To Compare All Elements
 		for(int i = 0; i < lowPriorityArray.Length; i++)
@@ -26,15 +26,15 @@ public class V3ArrayMath : MonoBehaviour
 			}
 			if(!bInHighPriority)
 			{
-				a.Add(p1);
+				uniqueV3s.Add(p1);
 			}
 		}
 		
 		// Forming New Array From Unique Vector3 Values 
-		Vector3[] returnV3Array = new Vector3[a.Count];
-		for(int i = 0; i < a.Count; i++)
+		Vector3[] returnV3Array = new Vector3[uniqueV3s.Count];
+		for(int i = 0; i < uniqueV3s.Count; i++)
 		{
-			returnV3Array[i] = (Vector3)a[i];
+			returnV3Array[i] = (Vector3)uniqueV3s[i];
 		}
 		
 		return returnV3Array;

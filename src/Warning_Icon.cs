@@ -63,8 +63,8 @@ public class Warning_Icon : MonoBehaviour
         float ssize = ps.startSize;
         float slt = ps.startLifetime;
 
-        Color sc = new Color(ps.startColor.r, ps.startColor.g, ps.startColor.b, ps.startColor.a * relativeTransparency);
+        Color color = new Color(ps.startColor.r, ps.startColor.g, ps.startColor.b, ps.startColor.a * relativeTransparency);
 
-        ps.Emit(nextPosition, Vector3.zero, ssize, slt, sc);
+        ps.Emit(nextPosition, Vector3.zero, ssize, slt, color);
     }
 }
