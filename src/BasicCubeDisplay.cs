@@ -195,8 +195,7 @@ public class BasicCubeDisplay : MonoBehaviour {
 	
 	private void SetupPoints(Vector3[] givenVertices, float givenParticleSize)
 	{
-		ps = 
-			this.gameObject.GetComponent<ParticleSystem>();
+		ps = this.gameObject.GetComponent<ParticleSystem>();
 		
 		Color32 color = Color.white;
 		

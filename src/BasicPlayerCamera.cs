@@ -97,7 +97,7 @@ public class BasicPlayerCamera : MonoBehaviour
 		Vector3 theClippingOne = new Vector3(playerGO.transform.position.x,playerGO.transform.position.y,playerGO.transform.position.z - lc.zSegmentLength);
 		if (theClippingOne.z >= 0){
 			beamPointsInFront.Add(theClippingOne);
-		};
+		}
 		for (int i = 0; i < unitsLookingDown; i++) {
 			Vector3 pointInFront = new Vector3(playerGO.transform.position.x,playerGO.transform.position.y,playerGO.transform.position.z + (lc.zSegmentLength * i));
 			beamPointsInFront.Add(pointInFront);
@@ -130,7 +130,7 @@ public class BasicPlayerCamera : MonoBehaviour
 		if (playerGO.transform.position.y == lc.axisSizes.y && cameraOffset.y < 0) {
 			cameraOffset.y = cameraOffset.y * -1;
 		}
-		if (playerGO.transform.position.y == lc.axisSizes.y - lc.axisSizes.y && cameraOffset.y > 0) {
+		if (playerGO.transform.position.y == 0 && cameraOffset.y > 0) {
 			cameraOffset.y = 10.0f;
 		}
 	}

@@ -74,9 +74,7 @@ public class RateBuilderCubeDisplay : MonoBehaviour {
 					float xPos = lc.xLimits[0] + xInc * lc.xSegmentLength;
 					float yPos = lc.yLimits[0] + yInc * lc.ySegmentLength;
 					float zPos = lc.zLimits[0] + zInc * lc.zSegmentLength;
-					Vector3 curPos = 
-						new Vector3(xPos, yPos, zPos)
-							;
+					Vector3 curPos = new Vector3(xPos, yPos, zPos);
 					GameObject lineGO = BuildingLineGOFromStartPosition(curPos, givenLineGOs);
 					if (lineGO != null){
 						newList.Add(lineGO);
