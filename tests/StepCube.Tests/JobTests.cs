@@ -1,4 +1,4 @@
-// One short test a job of shared/JOBS.md, through the scenes that the Example builds.
+// One short test for each of the game's jobs, through the scenes that the Example builds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +15,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J1_LevelStart_DrawsTheWireframeInItsClassColoursAndSpawnsThePlayerUnderTheCamera()
+	public void LevelStart_DrawsTheWireframeInItsClassColoursAndSpawnsThePlayerUnderTheCamera()
 	{
 		Play.Level();
 		Play.ToStep(2);
@@ -43,7 +43,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J2_BuildingTheCube_GrowsLineAfterLineAndStopsTheTrailAtTheEnd()
+	public void BuildingTheCube_GrowsLineAfterLineAndStopsTheTrailAtTheEnd()
 	{
 		Play.Level();
 		RateBuilderCubeDisplay builder = Play.Find<RateBuilderCubeDisplay>();
@@ -62,7 +62,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J3_TheBeat_StepsAtTheBpmFlashesTheLinesAndPlaysAStepSound()
+	public void TheBeat_StepsAtTheBpmFlashesTheLinesAndPlaysAStepSound()
 	{
 		Play.Level();
 		Play.ToStep(3);
@@ -82,7 +82,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J4_Moving_StepsOnTheNextBeatStaysInTheCubeAndShowsThePendingMove()
+	public void Moving_StepsOnTheNextBeatStaysInTheCubeAndShowsThePendingMove()
 	{
 		Play.Level();
 		Play.Find<StepTurret>().shotPattern = new[] { false };
@@ -113,7 +113,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J5_TurretsAndShots_WalkThePathWithTrailAndWarningAndLeaveTheCube()
+	public void TurretsAndShots_WalkThePathWithTrailAndWarningAndLeaveTheCube()
 	{
 		Play.Level();
 		List<string> spawned = Instantiated();
@@ -138,7 +138,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J6_DeathAndRespawn_PostsTheLifeSavesItCollapsesTheSphereAndEasesTheCameraBack()
+	public void DeathAndRespawn_PostsTheLifeSavesItCollapsesTheSphereAndEasesTheCameraBack()
 	{
 		Stats.Server.requests.Clear();
 		Play.Level(Stats.Url);
@@ -177,7 +177,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J7_Winning_EndsTheLevelRotatesAndZoomsTheEndCameraAndPostsTheLevel()
+	public void Winning_EndsTheLevelRotatesAndZoomsTheEndCameraAndPostsTheLevel()
 	{
 		Stats.Server.requests.Clear();
 		Play.Level(Stats.Url);
@@ -223,7 +223,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J8_Replay_PlaysTheSavedLivesBackStepByStep()
+	public void Replay_PlaysTheSavedLivesBackStepByStep()
 	{
 		string prefs = Play.Level();
 		Play.ToStep(2);
@@ -241,7 +241,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J9_Statistics_KeepsThePlayerIdAndTheSessionAndPostsToTheServer()
+	public void Statistics_KeepsThePlayerIdAndTheSessionAndPostsToTheServer()
 	{
 		Stats.Server.requests.Clear();
 		Play.Level(Stats.Url);
@@ -265,7 +265,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J10_Palettes_ColourEachClassKeepTheManualOverrideAndLoadASavedAssociation()
+	public void Palettes_ColourEachClassKeepTheManualOverrideAndLoadASavedAssociation()
 	{
 		string prefs = Play.Level();
 		Play.ToStep(2);
@@ -306,7 +306,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J11_HelperText_TypesOutHoldsTypesBackAndGivesWayToTheNext()
+	public void HelperText_TypesOutHoldsTypesBackAndGivesWayToTheNext()
 	{
 		Play.Level();
 		HelperText help = Play.Find<HelperText>();
@@ -326,7 +326,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J12_BeatEffects_SpawnEmitTurnAndDestroyOnTheSteps()
+	public void BeatEffects_SpawnEmitTurnAndDestroyOnTheSteps()
 	{
 		Play.Level();
 		var spawned = new List<string>();
@@ -378,7 +378,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J13_Music_MutesTracksChangesTheTempoAndTurnsTheFloor()
+	public void Music_MutesTracksChangesTheTempoAndTurnsTheFloor()
 	{
 		Play.Load(Scenes.Music);
 		var sounds = new List<string>();
@@ -407,7 +407,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J14_FireParticles_ClickSpawnsAtTheHitPointGoneAfterTwelveSeconds()
+	public void FireParticles_ClickSpawnsAtTheHitPointGoneAfterTwelveSeconds()
 	{
 		Play.Load(Scenes.Fire);
 		Play.Frame();
@@ -422,7 +422,7 @@ public class JobTests
 	}
 
 	[Fact]
-	public void J15_VectorHelpers_GiveTheirResults()
+	public void VectorHelpers_GiveTheirResults()
 	{
 		Assert.True(V3Plus.AlmostEqual(new Vector3(1, 2, 3), new Vector3(1.4f, 2, 2.6f), 0.5f));
 		Assert.False(V3Plus.AlmostEqual(new Vector3(1, 2, 3), new Vector3(1, 2.6f, 3), 0.5f));
